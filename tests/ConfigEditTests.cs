@@ -3,8 +3,11 @@
 namespace ConfigEdit.Tests
 {
     using System;
+    using System.Diagnostics;
+    using System.Drawing;
     using System.IO;
     using System.Linq;
+    using System.Threading;
     using System.Windows.Forms;
     using System.Xml;
     using SourceGrid2;
@@ -18,8 +21,8 @@ namespace ConfigEdit.Tests
         private const string PathA = @"\Package.Variables[User::A].Value";
         private const string PathB = @"\Package.Connections[Db].ConnectionString";
         private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        protected readonly Form form = new Form();
-        protected readonly ConfigEdit edit = new ConfigEdit();
+        private readonly Form form = new Form();
+        private readonly ConfigEdit edit = new ConfigEdit();
 
         public ConfigEditTests()
         {
@@ -35,12 +38,12 @@ namespace ConfigEdit.Tests
             Directory.Delete(folder, true);
         }
 
-        protected static T Find<T>(Control parent, string name) where T : Control
+        private static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        protected Grid Grid
+        private Grid Grid
         {
             get { return Find<Grid>(edit, "ConfigGrid"); }
         }
@@ -62,17 +65,17 @@ namespace ConfigEdit.Tests
                 .Concat(new[] { Find<TextBox>(control, "tbDescription").Text }).ToArray();
         }
 
-        protected static string[] Row(Grid grid, int row)
+        private static string[] Row(Grid grid, int row)
         {
             return Enumerable.Range(0, 4).Select(column => grid[row, column] == null ? null : grid[row, column].DisplayText).ToArray();
         }
 
-        protected static string Config(string path, string type, string value)
+        private static string Config(string path, string type, string value)
         {
             return "<Configuration ConfiguredType=\"Property\" Path=\"" + path + "\" ValueType=\"" + type + "\"><ConfiguredValue>" + value + "</ConfiguredValue></Configuration>";
         }
 
-        protected string WriteFile(string configurations)
+        private string WriteFile(string configurations)
         {
             string file = Path.Combine(folder, Path.GetRandomFileName() + ".dtsConfig");
             File.WriteAllText(file, "<?xml version=\"1.0\"?><DTSConfiguration><DTSConfigurationHeading><DTSConfigurationFileInfo GeneratedBy=\"HOST\\user\" GeneratedFromPackageName=\"Load\" GeneratedFromPackageID=\"{1234}\" GeneratedDate=\"1/2/2025\" LastModifiedDate=\"3/4/2025\" Description=\"Loaded file\" /></DTSConfigurationHeading>"
@@ -80,11 +83,39 @@ namespace ConfigEdit.Tests
             return file;
         }
 
-        protected string SavedFile()
+        private string SavedFile()
         {
             string file = Path.Combine(folder, "saved.dtsConfig");
             Assert.True(edit.SaveXMLConfiguration(file));
             return file;
+        }
+
+        /// <summary>
+        /// Sends real X input, as a user gives it, and lets the form handle it.
+        /// </summary>
+        private static void Xdotool(string arguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false }))
+                process.WaitForExit();
+            for (int i = 0; i < 25; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// Clicks the grid cell at row and column: the number column is 30 pixels wide and each row 20 high.
+        /// </summary>
+        private void ClickCell(int row, int column, bool control = false)
+        {
+            Point point = Grid.PointToScreen(new Point(column == 0 ? 15 : 30 + (Grid.ClientSize.Width - 30) * (2 * column - 1) / 6, row * 20 + 10));
+            Xdotool("mousemove " + point.X + " " + point.Y);
+            if (control)
+                Xdotool("keydown ctrl");
+            Xdotool("click 1");
+            if (control)
+                Xdotool("keyup ctrl");
         }
 
         [Fact]
@@ -256,6 +287,53 @@ namespace ConfigEdit.Tests
             Assert.Equal(1, Grid.RowsCount);
             Assert.False(ErrorBox.Visible);
             Assert.False(edit.Dirty);
+        }
+
+        [Fact]
+        public void TextTypedIntoANewRowIsSaved()
+        {
+            edit.LoadXMLConfiguration(WriteFile(Config(PathA, "String", "one")));
+            Find<Button>(edit, "AddConfig").PerformClick();
+
+            Xdotool("type --delay 30 " + PathB.Replace("\\", "\\\\"));
+            ClickCell(2, 2);
+            Xdotool("type --delay 30 String");
+            ClickCell(2, 3);
+            Xdotool("type --delay 30 two");
+            Xdotool("key Return");
+
+            Assert.Equal(new[] { "2", PathB, "String", "two" }, Row(Grid, 2));
+            XmlDocument doc = new XmlDocument();
+            doc.Load(SavedFile());
+            XmlElement config = (XmlElement)doc.SelectNodes("//Configuration")[1];
+            Assert.Equal(new[] { PathB, "String", "two" }, new[] { config.GetAttribute("Path"), config.GetAttribute("ValueType"), config.InnerText });
+        }
+
+        [Fact]
+        public void EditEndedWithEscapeKeepsTheValue()
+        {
+            edit.LoadXMLConfiguration(WriteFile(Config(PathA, "String", "one")));
+
+            ClickCell(1, 3);
+            Xdotool("type --delay 30 changed");
+            Xdotool("key Escape");
+
+            Assert.Equal(new[] { "1", PathA, "String", "one" }, Row(Grid, 1));
+        }
+
+        [Fact]
+        public void RowsSelectedWithClickAndCtrlClickAreRemoved()
+        {
+            edit.LoadXMLConfiguration(WriteFile(Config(PathA, "String", "1") + Config(PathA, "String", "2") + Config(PathA, "String", "3") + Config(PathA, "String", "4")));
+
+            ClickCell(1, 0);
+            ClickCell(3, 0, true);
+            Find<Button>(edit, "RemoveConfig").PerformClick();
+
+            Assert.Equal(3, Grid.RowsCount);
+            Assert.Equal(new[] { "1", PathA, "String", "2" }, Row(Grid, 1));
+            Assert.Equal(new[] { "2", PathA, "String", "4" }, Row(Grid, 2));
+            Assert.True(edit.Dirty);
         }
     }
 }

@@ -291,7 +291,7 @@ namespace SourceGrid2
             }
             int[] widths = new int[columns.Count];
             for (int c = 0; c < widths.Length; c++)
-                widths[c] = Stretches(columns[c]) ? Math.Max(AutoSizeMinWidth, (ClientSize.Width - kept) / stretched) : columns[c].Width;
+                widths[c] = Stretches(columns[c]) ? Math.Max(AutoSizeMinWidth, (DisplayRectangle.Width - kept) / stretched) : columns[c].Width;
             return widths;
         }
 

@@ -1,9 +1,11 @@
 // Stand-in for the SourceGrid2 grid library: the cells a Grid holds, only what ConfigEdit calls.
 namespace SourceGrid2.Cells
 {
+    /// <summary>
+    /// A cell that a row of the grid can hold.
+    /// </summary>
     public interface ICellVirtual
     {
-        string DisplayText { get; }
     }
 }
 

@@ -510,12 +510,16 @@ namespace ConfigEdit
                         ConfigGrid[i, 1].DataModel = m_CellEditor_String;
                         ConfigGrid[i, 1].VisualModel = m_VisualProperties;
                     }
+                    else
+                        ConfigGrid[i, 1] = new SourceGrid2.Cells.Real.Cell(m_CellEditor_String.DefaultValue, m_CellEditor_String, m_VisualProperties);
                     if (node.Attributes[TYPE] != null)
                     {
                         ConfigGrid[i, 2] = new SourceGrid2.Cells.Real.Cell(node.Attributes[TYPE].InnerText);
                         ConfigGrid[i, 2].DataModel = m_CellEditor_String;
                         ConfigGrid[i, 2].VisualModel = m_VisualProperties;
                     }
+                    else
+                        ConfigGrid[i, 2] = new SourceGrid2.Cells.Real.Cell(m_CellEditor_String.DefaultValue, m_CellEditor_String, m_VisualProperties);
                     XmlNode ConfValue = node.FirstChild;
                     if (ConfValue != null)
                     {
@@ -523,6 +527,8 @@ namespace ConfigEdit
                         ConfigGrid[i, 3].DataModel = m_CellEditor_String;
                         ConfigGrid[i, 3].VisualModel = m_VisualProperties;
                     }
+                    else
+                        ConfigGrid[i, 3] = new SourceGrid2.Cells.Real.Cell(m_CellEditor_String.DefaultValue, m_CellEditor_String, m_VisualProperties);
                     i++;
                 }
                 catch (Exception ex)

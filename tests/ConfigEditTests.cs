@@ -247,13 +247,18 @@ namespace ConfigEdit.Tests
         [Fact]
         public void SaveLeavesOutRowsWithEmptyPathOrValue()
         {
-            edit.LoadXMLConfiguration(WriteFile(Config(PathA, "String", "one") + Config("", "String", "two") + Config(PathB, "String", "")));
+            edit.LoadXMLConfiguration(WriteFile(Config(PathA, "String", "one") + Config("", "String", "two") + Config(PathB, "String", "")
+                + "<Configuration ValueType=\"String\"><ConfiguredValue>v</ConfiguredValue></Configuration>"
+                + "<Configuration Path=\"" + PathB + "\"><ConfiguredValue>v</ConfiguredValue></Configuration>"
+                + "<Configuration Path=\"" + PathB + "\" ValueType=\"String\" />"));
             string file = SavedFile();
 
-            Assert.Equal(new[] { "Configuration with an empty Path or Value not saved, row 2", "Configuration with an empty Path or Value not saved, row 3" }, ErrorLines);
+            // Entries loaded without a Path or a value are left out too; one without a ValueType is saved.
+            Assert.Equal(new[] { 2, 3, 4, 6 }.Select(row => "Configuration with an empty Path or Value not saved, row " + row), ErrorLines);
             XmlDocument doc = new XmlDocument();
             doc.Load(file);
-            Assert.Equal(new[] { PathA }, doc.SelectNodes("//Configuration").Cast<XmlElement>().Select(config => config.GetAttribute("Path")));
+            Assert.Equal(new[] { PathA, "String", PathB, "" }, doc.SelectNodes("//Configuration").Cast<XmlElement>()
+                .SelectMany(config => new[] { config.GetAttribute("Path"), config.GetAttribute("ValueType") }));
         }
 
         [Fact]

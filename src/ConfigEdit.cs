@@ -553,15 +553,15 @@ namespace ConfigEdit
             while (i < RowCount)
             {
                 XmlElement AConfiguration = doc.CreateElement(CONFIGURATION);
-                XmlAttribute configuredtype = doc.CreateAttribute(CONFIGUREDTYPE);
-                configuredtype.InnerText = PROPERTY;
-                AConfiguration.Attributes.Append(configuredtype);
-                configuredtype = doc.CreateAttribute(PATH);
-                configuredtype.InnerText = ConfigGrid[i, 1].DisplayText;
-                AConfiguration.Attributes.Append(configuredtype);
-                configuredtype = doc.CreateAttribute(TYPE);
-                configuredtype.InnerText = ConfigGrid[i, 2].DisplayText;
-                AConfiguration.Attributes.Append(configuredtype);
+                XmlAttribute ConfigAttribute = doc.CreateAttribute(CONFIGUREDTYPE);
+                ConfigAttribute.InnerText = PROPERTY;
+                AConfiguration.Attributes.Append(ConfigAttribute);
+                ConfigAttribute = doc.CreateAttribute(PATH);
+                ConfigAttribute.InnerText = ConfigGrid[i, 1].DisplayText;
+                AConfiguration.Attributes.Append(ConfigAttribute);
+                ConfigAttribute = doc.CreateAttribute(TYPE);
+                ConfigAttribute.InnerText = ConfigGrid[i, 2].DisplayText;
+                AConfiguration.Attributes.Append(ConfigAttribute);
                 XmlElement ConfValue = doc.CreateElement(CONFIGUREDVALUE);
                 ConfValue.InnerText = ConfigGrid[i, 3].DisplayText;
                 AConfiguration.AppendChild(ConfValue);

@@ -850,19 +850,20 @@ namespace ConfigEdit
                  * the index of the last deleted row gets the focus; if that index is past the 
                  * end, the first configuration row gets it instead.
                  */
-                int TempInt = 1;
-                // TempInt ends up as the index of the last row in the selection's enumeration
-                // order. With nothing selected it stays 1, and the control is still marked dirty.
+                int LastRemovedIndex = 1;
+                // LastRemovedIndex ends up as the index of the last row in the selection's
+                // enumeration order. With nothing selected it stays 1, and the control is still
+                // marked dirty.
                 foreach (RowInfo row in ConfigGrid.Selection.SelectedRows)
                 {
-                    TempInt = row.Index;
+                    LastRemovedIndex = row.Index;
                     RemoveARow(row.Index);
                 }
 
                 // If that index is now past the end, focus falls back to the first configuration
                 // row. When only the header remains, no row gets focus.
-                if (ConfigGrid.RowsCount > TempInt)
-                    ConfigGrid.Rows[TempInt].Focus();
+                if (ConfigGrid.RowsCount > LastRemovedIndex)
+                    ConfigGrid.Rows[LastRemovedIndex].Focus();
                 else if (ConfigGrid.RowsCount > 1)
                     ConfigGrid.Rows[1].Focus();
                 IsDirty = true;

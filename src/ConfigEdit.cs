@@ -457,7 +457,7 @@ namespace ConfigEdit
             //Check to see if a Path attribute exists and if the first part is "\\Package"
             if (node.Attributes[PATH] == null)
                 AddErrorText(Errors.PathAttributeNotFound + index.ToString());
-            else if (node.Attributes[PATH].InnerText.Length < 10 || node.Attributes[PATH].InnerText.Substring(0, 8) != PACKAGEPREFIX)
+            else if (node.Attributes[PATH].InnerText.Length < 10 || node.Attributes[PATH].InnerText.Substring(0, PACKAGEPREFIX.Length) != PACKAGEPREFIX)
                 AddErrorText(Errors.PackagePrefixNotFound + index.ToString());
 
             //Check to see if a Value Type attribute exists
@@ -487,7 +487,7 @@ namespace ConfigEdit
             // "//Configuration" matches Configuration elements at any depth, not only under the
             // root. The grid is sized to the match count plus the header row before any cell is
             // filled.
-            XmlNodeList nodelist = doc.SelectNodes("//Configuration");
+            XmlNodeList nodelist = doc.SelectNodes("//" + CONFIGURATION);
             ConfigGrid.RowsCount = nodelist.Count + 1;
 
             int i = 1;
